@@ -1,0 +1,24 @@
+using Unity.Netcode;
+using UnityEngine;
+
+public class PlayerSpawner : MonoBehaviour
+{
+    public GameObject playerPrefab;
+    public Transform[] spawnPoints;
+
+    void Start()
+    {
+        // Only server spawns players
+        if (!NetworkManager.Singleton.IsServer) return;
+        NetworkManager.Singleton.OnClientConnectedCallback += OnClientConnected;
+    }
+
+    void OnClientConnected(ulong clientId)
+    {
+        // Spawn player at random spawn point
+        Transform spawn = spawnPoints[Random.Range(0, spawnPoints.Length)];
+        GameObject player = Instantiate(playerPrefab, spawn.position, spawn.rotation);
+        NetworkObject netObj = player.GetComponent<NetworkObject>();
+        netObj.SpawnAsPlayerObject(clientId, false);
+    }
+}
