@@ -1,0 +1,2 @@
+// Stand-in for Unity.Networking.Transport.
+namespace Unity.Networking.Transport { }
