@@ -8,13 +8,13 @@ public class PlayerSpawner : MonoBehaviour
 
     void Start()
     {
-        // Only server spawns players
-        if (!NetworkManager.Singleton.IsServer) return;
         NetworkManager.Singleton.OnClientConnectedCallback += OnClientConnected;
     }
 
     void OnClientConnected(ulong clientId)
     {
+        // Only server spawns players
+        if (!NetworkManager.Singleton.IsServer) return;
         // Spawn player at random spawn point
         Transform spawn = spawnPoints[Random.Range(0, spawnPoints.Length)];
         GameObject player = Instantiate(playerPrefab, spawn.position, spawn.rotation);

@@ -40,7 +40,7 @@ public class UILogger : MonoBehaviour
                 break;
         }
 
-        string[] lines = logBuilder.ToString().Split('\n');
+        string[] lines = logBuilder.ToString().TrimEnd('\n').Split('\n');
         if (lines.Length > maxLines)
         {
             logBuilder.Clear();
