@@ -1,9 +1,7 @@
 // Stand-in for Unity Transport.
-using UnityEngine;
+namespace Unity.Networking.Transport { }
 
-namespace Unity.Netcode.Transports.UTP;
-
-public class UnityTransport : Component
+namespace Unity.Netcode.Transports.UTP
 {
-    public (string Address, ushort Port) ConnectionData;
+    public class UnityTransport : UnityEngine.Component { public (string Address, ushort Port) ConnectionData; }
 }

@@ -123,7 +123,7 @@ public class Engine : SynchronizationContext
         for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--) p.Item1(p.Item2);
         Each("FixedUpdate");
         var colliders = Object.FindObjectsOfType<Collider2D>();
-        foreach (var (t, o) in colliders.Where(c => c.isTrigger).SelectMany(t => colliders.Where(c => c.GetComponent<Rigidbody2D>() != null).Select(o => (t, o))))
+        foreach (var t in colliders.Where(c => c.isTrigger)) foreach (var o in colliders.Where(c => c.GetComponent<Rigidbody2D>() != null))
         {
             if (((Vector2)t.transform.position - o.transform.position).magnitude >= t.radius + o.radius) t.touching.Remove(o);
             else if (t.touching.Add(o)) foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToArray()) b.Send("OnTriggerEnter2D", o);

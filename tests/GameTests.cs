@@ -66,6 +66,7 @@ public class GameTests
     public void MoveAndToggleInventory()
     {
         var player = Host(7785).transform;
+        new TcpClient("127.0.0.1", 7785);
         var start = player.position;
         Do("axis 1 1", "wait 10", "axis 0 0", "wait 1");
         Assert.Equal(new Vector2(0.8485f, 0.8485f), (Vector2)player.position - start, (a, b) => (a - b).magnitude < 1e-4);
@@ -73,6 +74,7 @@ public class GameTests
         {
             Assert.Equal(new[] { 0, 0, 0, 0.7071f, 0.7071f }, new[] { "Horizontal", "Vertical", "Magnitude", "LastHorizontal", "LastVertical" }.Select(p => MathF.Round(part.GetFloat(p), 4)));
         }
+        Assert.Equal(0, Object.FindObjectsOfType<PlayerMovement>()[1].transform.position.y);
 
         Do("key E", "wait 1");
         Assert.NotNull(GameObject.Find("Storage"));

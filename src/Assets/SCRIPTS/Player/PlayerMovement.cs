@@ -14,11 +14,13 @@ public class PlayerMovement : NetworkBehaviour
 
     private void Update()
     {
+        if (!IsOwner) return;
         UpdateAnimation();
     }
 
     void FixedUpdate()
     {
+        if (!IsOwner) return;
         UpdateMovement();
     }
 

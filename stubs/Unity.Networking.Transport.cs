@@ -1,2 +1,0 @@
-// Stand-in for Unity.Networking.Transport.
-namespace Unity.Networking.Transport { }
